@@ -1,0 +1,47 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Player))]
+public class PlayerInput : MonoBehaviour
+{
+  Player player;
+  bool isJumping = false;
+
+  float speed;
+
+  void Awake()
+  {
+    player = GetComponent<Player>();
+  }
+
+  /// <summary>
+  /// The jump flag latches on and is never cleared here; movement is skipped while a finishing move
+  /// is playing.
+  /// </summary>
+  void Update()
+  {
+    if (!isJumping)
+    {
+      isJumping = Input.GetButtonDown("Jump");
+    }
+
+    float direction = 0;
+
+    direction = MovingController();
+
+    if(!FinishingSystem.globalEpic)
+    {
+      player.Move(direction);
+    }
+  }
+
+  public float MovingController()
+  {
+    float speed = InputJoystick.getHorizontal;
+    return speed;
+  }
+
+  public void Jumping()
+  {
+    player.Jump(MovingController());
+  }
+}

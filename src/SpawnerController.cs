@@ -1,0 +1,9 @@
+using Enemyys;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Empty component with no state or behaviour.
+/// </summary>
+public class SpawnerController : MonoBehaviour {
+}
