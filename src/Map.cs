@@ -97,6 +97,37 @@ public class Map : MonoBehaviour
         coinsOnMap =0;
         fearterOnMap = 0;
         expOnMap=0;
+        EventSystem.StartListening<EnemyDestroyedEventData>(EventKey.EnemyDestroyed, CountKill);
+        EventSystem.StartListening(isInfinity ? EventKey.PlayerDestroy : EventKey.LevelCompleted, Credit);
+    }
+
+    private void OnDisable()
+    {
+        EventSystem.StopListening<EnemyDestroyedEventData>(EventKey.EnemyDestroyed, CountKill);
+        EventSystem.StopListening(isInfinity ? EventKey.PlayerDestroy : EventKey.LevelCompleted, Credit);
+    }
+
+    void CountKill(EnemyDestroyedEventData kill)
+    {
+        coinsOnMap += kill.coins;
+        expOnMap += kill.exp;
+    }
+
+    /// <summary>
+    /// The earnings of the map go to the saves when it is completed, or when the endless run ends; a timed map
+    /// is then marked completed and the next one opened.
+    /// </summary>
+    void Credit()
+    {
+        ShopManager.coins += coinsOnMap;
+        ShopManager.fearters += fearterOnMap;
+        UpgradeSystem.exp += expOnMap + bonus_exp;
+        if (!isInfinity)
+        {
+            SaveController.completedMaps[GetMapIndex()] = true;
+            OpenNextMap();
+        }
+        SaveController.SaveData();
     }
  
 

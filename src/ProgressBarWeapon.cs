@@ -5,7 +5,7 @@ using TMPro;
 
 public class ProgressBarWeapon : MonoBehaviour
 {
-    public Weapon weapon;
+    public Items.Weapon weapon;
 
     [SerializeField]
     private TextMeshProUGUI txtLevel;

@@ -179,14 +179,14 @@ public class SaveController : MonoBehaviour {
         print("ебать я сохранил");
     }
 
-    public static void LoadEquipment(EquipmentPreset ep, System.Collections.Generic.List<Items.Item> items) {
+    public static void LoadEquipment(EquipmentPreset ep, System.Collections.Generic.List<Item> items) {
         //Не инициализируем всё потому что может быть пустое сохранение и пресет будет пустым
         if (!PlayerPrefs.HasKey(ep.name)) {
             return;
         }
         string[] items_names = PlayerPrefs.GetString(ep.name).Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
         //Может быть проблемой: есть шанс будет просто лапша если будет много предметов в игре. (Бенчмарки не проверял, мб норм. Можно заменить на вероятностные структуры ссылка: https://ru.m.wikipedia.org/wiki/%D0%92%D0%B5%D1%80%D0%BE%D1%8F%D1%82%D0%BD%D0%BE%D1%81%D1%82%D0%BD%D0%B0%D1%8F_%D1%81%D1%82%D1%80%D1%83%D0%BA%D1%82%D1%83%D1%80%D0%B0_%D0%B4%D0%B0%D0%BD%D0%BD%D1%8B%D1%85)
-        foreach (Items.Item item in items) {
+        foreach (Item item in items) {
             // Matching is by name. Because of the else-if chain, a name matching the weapon is
             // never taken as a spell.
             if (item.name == items_names[0]) {

@@ -15,7 +15,7 @@ public class ShopManager : MonoBehaviour
     private EquipmentPreset equipment;
 
     [SerializeField]
-    public Weapon defaultWeapon;
+    public Items.Weapon defaultWeapon;
 
     [Header("Ссылки на префабы и объекты")]
     [SerializeField]
@@ -101,7 +101,7 @@ public class ShopManager : MonoBehaviour
         }
     }
  
-    public static void SetWeapon(Weapon weapon)
+    public static void SetWeapon(Items.Weapon weapon)
     {
         instance.equipment.weapon = weapon;
         SaveController.SaveEquipment(instance.equipment);
@@ -145,10 +145,10 @@ public class ShopManager : MonoBehaviour
                 BuyHandler.GetComponent<BottleBuyHandler>().bottle = (Bottle)items[i];
                 BuyHandler.GetComponent<BottleBuyHandler>().sirh = SIRH;
             }
-            else if (items[i].GetType().Equals(typeof(Weapon)))
+            else if (items[i].GetType().Equals(typeof(Items.Weapon)))
             {
                 var WeaponProgress = Instantiate(weaponProgress, SIRH.transform);
-                WeaponProgress.GetComponent<ProgressBarWeapon>().weapon = (Weapon)items[i];
+                WeaponProgress.GetComponent<ProgressBarWeapon>().weapon = (Items.Weapon)items[i];
                 WeaponProgress.gameObject.SetActive(false);
                 SIRH.weaponProgress = WeaponProgress.gameObject;
             }
@@ -216,7 +216,7 @@ public class ShopManager : MonoBehaviour
         if (item.unlocked)
         {
             instance.slots[item].button.gameObject.SetActive(false);
-            if (item.GetType().Equals(typeof(Weapon)))
+            if (item.GetType().Equals(typeof(Items.Weapon)))
             {
                 instance.slots[item].weaponProgress.SetActive(true);
             }
@@ -230,7 +230,7 @@ public class ShopManager : MonoBehaviour
             {
                 item.Value.button.gameObject.SetActive(false);
 
-                if (item.Key.GetType().Equals(typeof(Weapon)))
+                if (item.Key.GetType().Equals(typeof(Items.Weapon)))
                 {
                     instance.slots[item.Key].weaponProgress.SetActive(true);
                 }

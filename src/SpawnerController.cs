@@ -1,4 +1,3 @@
-using Enemyys;
 using UnityEngine;
 using UnityEngine.Events;
 

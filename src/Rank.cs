@@ -1,0 +1,10 @@
+/// <summary>
+/// An enemy's strength class.
+/// </summary>
+public enum Rank
+{
+    Weak,
+    Normal,
+    Strong,
+    Boss
+}
