@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Autoplay : MonoBehaviour
 {
-    public float attackEvery = 0.3f;
+    public float attackEvery = 0.6f;
     float nextAttack;
 
     void Update()

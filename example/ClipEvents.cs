@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The engine's animation clips, which do not play here: where a clip would fire an animation event,
 /// this makes the call. The player's attack clips (Atack_1..3) switch the weapon's collider on and off;
-/// an enemy's eating clip calls its Attack every biteInterval seconds.
+/// an enemy's eating clip calls its Attack every biteInterval seconds. It is the scene's first object, so
+/// its calls come before the game's scripts update in the same frame.
 /// </summary>
 public class ClipEvents : MonoBehaviour
 {

@@ -99,6 +99,7 @@ public static class Level
     /// <summary>The objects every fighting level holds: saves, events, arena, pull of death, cameras, UI and the player.</summary>
     public static Player Arena(EquipmentPreset equipment)
     {
+        Obj("Engine", null, typeof(ClipEvents));
         Obj("SaveController", null, typeof(SaveController));
         Obj("EventSystem", null, typeof(EventSystem));
         Obj("Battleground", null, typeof(Battleground));
@@ -168,6 +169,7 @@ public static class Level
         for (int i = 0; i < 3; i++)
             Obj(buttons[i], hud, typeof(SpellButton)).GetComponent<SpellButton>().Set("equipment", equipment).Set("slot", i);
         Obj("btn Change Color Blood", hud, typeof(Button));
+        Obj("Damage Effect", hud, typeof(Animator), typeof(PlayerDamageEffect));
 
         var pause = Obj("Panel Pause", canvas, typeof(Image));
         pause.AddComponent<PanelPause>().Set("holderButtons", Obj("Buttons", pause, typeof(Image)).GetComponent<Image>())
@@ -202,6 +204,5 @@ public static class Level
             s.count_enemy = enemiesPerSpawner;
         }
         spawners.AddComponent<NewSpawnerController>();
-        Obj("Engine", null, typeof(ClipEvents));
     }
 }

@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>A timed map loaded from its scene, as the example builds it, with helpers that act as the player.</summary>
+public abstract class LevelTest : SceneTest
+{
+    protected Player player;
+    protected Stats playerStats;
+    protected EquipmentPreset equipment;
+
+    protected void Timed(int perSpawner = 0, int seconds = 90)
+    {
+        equipment = Level.Equipment(Level.Scythe());
+        Level.RegisterPrefabs();
+        SceneManager.Register("map1", () => Level.Timed(1, 1, seconds, perSpawner, equipment));
+        SceneManager.Build("map1");
+        player = Object.FindObjectOfType<Player>();
+        playerStats = player.GetComponent<Stats>();
+        Host.Frame();
+    }
+
+    /// <summary>An enemy sent by a spawner placed at x.</summary>
+    protected Enemy Spawn(float x)
+    {
+        var spawner = Object.FindObjectOfType<NewSpawner>();
+        spawner.transform.position = new Vector3(x, 0, 0);
+        spawner.Spawn();
+        var arena = Battleground.instance.transform;
+        return arena.GetChild(arena.childCount - 1).GetComponent<Enemy>();
+    }
+
+    protected static void Swing()
+    {
+        GameObject.Find("btnAttack").GetComponent<Button>().onClick.Invoke();
+        Host.Run(0.35f);
+    }
+}
