@@ -20,14 +20,24 @@ public abstract class LevelTest : SceneTest
         Host.Frame();
     }
 
-    /// <summary>An enemy sent by a spawner placed at x.</summary>
-    protected Enemy Spawn(float x)
+    /// <summary>An enemy (by default Enemy1) sent by a spawner placed at x.</summary>
+    protected Enemy Spawn(float x, GameObject prefab = null)
     {
         var spawner = Object.FindObjectOfType<NewSpawner>();
+        if (prefab) spawner.enemy = prefab;
         spawner.transform.position = new Vector3(x, 0, 0);
         spawner.Spawn();
         var arena = Battleground.instance.transform;
         return arena.GetChild(arena.childCount - 1).GetComponent<Enemy>();
+    }
+
+    /// <summary>A prefab part: made under the prefab, so it gets no messages until the prefab is copied.</summary>
+    protected static GameObject Part(GameObject parent, string name, float x, float y, params System.Type[] components)
+    {
+        GameObject part = null;
+        Host.Build(() => part = Level.Obj(name, parent, components));
+        part.transform.localPosition = new Vector3(x, y, 0);
+        return part;
     }
 
     protected static void Swing()
