@@ -13,7 +13,7 @@ public class ClipEvents : MonoBehaviour
     public float biteInterval = 1.5f;
 
     readonly Dictionary<Enemy, float> nextBite = new Dictionary<Enemy, float>();
-    readonly AnimationClip[] attacks = { new AnimationClip { name = "Player_Atack_1" }, new AnimationClip { name = "Player_Atack_2" }, new AnimationClip { name = "Player_Atack_3" } };
+    readonly AnimationClip[] attacks = { new AnimationClip { name = "Atack_1" }, new AnimationClip { name = "Atack_2" }, new AnimationClip { name = "Atack_3" } };
     int attack;
     float swingEnds = -1;
 

@@ -120,6 +120,7 @@ public static class Level
         var cameras = Obj("Cameras", null, typeof(CamerasController));
         foreach (var n in new[] { "CM vcam1", "CM vcam1 Noise", "CM vcam1 Group", "CM vcam1 Group Noise", "CM vcam2 Near Cinematic", "CM vcam2 Noise", "CM vcam2 Near Weapon" })
             Obj(n, cameras, typeof(CinemachineVirtualCamera)).GetComponent<CinemachineVirtualCamera>().m_Priority = n == "CM vcam1" ? 10 : 5;
+        cameras.transform.Find("CM vcam1").gameObject.AddComponent<CinemachineConfiner>();
         cameras.GetComponent<CamerasController>()
             .Set("m_Vcam1Group", cameras.transform.Find("CM vcam1 Group").GetComponent<CinemachineVirtualCameraBase>())
             .Set("m_Vcam1GroupNoise", cameras.transform.Find("CM vcam1 Group Noise").GetComponent<CinemachineVirtualCameraBase>());
@@ -167,7 +168,15 @@ public static class Level
         string[] spells = { "Weapon_Spell", "Spell2", "Spell3" };
         string[] buttons = { "Btn_Weapon_Spell", "Btn_Spell1", "Btn_Spell2" };
         for (int i = 0; i < 3; i++)
-            Obj(buttons[i], hud, typeof(SpellButton)).GetComponent<SpellButton>().Set("equipment", equipment).Set("slot", i);
+        {
+            var spell = spells[i];
+            var button = Obj(buttons[i], hud, typeof(SpellButton));
+            button.GetComponent<SpellButton>().Set("equipment", equipment).Set("slot", i);
+            button.GetComponent<Button>().onClick.AddListener(() => player.Spell(spell));
+        }
+        var rage = Obj("Ragebar", hud);
+        Obj("Rage Fill", rage, typeof(Image)).GetComponent<RectTransform>().sizeDelta = new Vector2(200, 20);
+        rage.AddComponent<Ragebar>().Set("bar", rage.transform.Find("Rage Fill").GetComponent<Image>()).Set("glow", Obj("Glow", rage));
         Obj("btn Change Color Blood", hud, typeof(Button));
         Obj("Damage Effect", hud, typeof(Animator), typeof(PlayerDamageEffect));
 

@@ -163,14 +163,13 @@ public class ColdWeapon : Weapon {
     }
 
     /// <summary>
-    /// Only while the collider is enabled. The clip name must contain "Atack_3" after its first
-    /// character.
+    /// Only while the collider is enabled. The clip name must contain "Atack_3".
     /// </summary>
     private void CheckAttack() {
         if (coll.enabled) {
             AnimatorClipInfo[] clip = animatorPlayer.GetCurrentAnimatorClipInfo(0);
             if (clip.Length > 0) {
-                if (clip[0].clip.name.IndexOf("Atack_3") > 0) {
+                if (clip[0].clip.name.IndexOf("Atack_3") >= 0) {
                     if (FinishingSystem.enableStunningAttack) {
                         stunningAttack = true;
                     }

@@ -14,9 +14,8 @@ public class EquipmentPreset : ScriptableObject
     
 
     /// <summary>
-    /// Expects WeaponSpell and Spells to be empty; GetChild(0) and GetChild(1) assume the new
-    /// instances are the first and second children. If spell_1 is empty, spell_2 is found at index
-    /// 1 anyway.
+    /// Expects WeaponSpell and Spells to be empty; the weapon spell and the first spell are child 0,
+    /// and the second spell is the child just added, whether or not spell_1 is set.
     /// </summary>
     public void Equip(Player player)
     {
@@ -102,7 +101,7 @@ public class EquipmentPreset : ScriptableObject
         {
             GameObject g2 = spell_2.spell;
             Instantiate(g2, spellT);
-            Transform secondSpell = spellT.GetChild(1);
+            Transform secondSpell = spellT.GetChild(spellT.childCount - 1);
             secondSpell.name = spell_2.spell.name;
             player.animatorOverrideController["Void 2"] = spell_2.spellClip;
             if (secondSpell.GetComponent<Weapon>() != null)

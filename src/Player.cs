@@ -111,6 +111,18 @@ public class Player : MonoBehaviour, IDestroyable
         animator.SetTrigger("Attack");
     }
 
+    /// <summary>
+    /// Plays a spell's state by name (Weapon_Spell, Spell2, Spell3); its button then waits out the cooldown.
+    /// </summary>
+    public void Spell(string stateName)
+    {
+        if (dead || stunned)
+            return;
+
+        animator.Play(stateName);
+        UI.Coldown(stateName);
+    }
+
     public void Stun(float time)
     {
         StartCoroutine(Stunned(time));

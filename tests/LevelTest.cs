@@ -9,11 +9,12 @@ public abstract class LevelTest : SceneTest
     protected Stats playerStats;
     protected EquipmentPreset equipment;
 
-    protected void Timed(int perSpawner = 0, int seconds = 90)
+    protected void Timed(int perSpawner = 0, int seconds = 90, System.Action<EquipmentPreset> before = null, System.Action more = null)
     {
         equipment = Level.Equipment(Level.Scythe());
+        before?.Invoke(equipment);
         Level.RegisterPrefabs();
-        SceneManager.Register("map1", () => Level.Timed(1, 1, seconds, perSpawner, equipment));
+        SceneManager.Register("map1", () => { Level.Timed(1, 1, seconds, perSpawner, equipment); more?.Invoke(); });
         SceneManager.Build("map1");
         player = Object.FindObjectOfType<Player>();
         playerStats = player.GetComponent<Stats>();
@@ -38,6 +39,16 @@ public abstract class LevelTest : SceneTest
         Host.Build(() => part = Level.Obj(name, parent, components));
         part.transform.localPosition = new Vector3(x, y, 0);
         return part;
+    }
+
+    /// <summary>The two events an enemy's death raises.</summary>
+    protected static void Kill(int count = 1)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EventSystem.TriggerEvent(EventKey.EnemyDestroyed, new EnemyDestroyedEventData(1, 1));
+            EventSystem.TriggerEvent(EventKey.EnemyDestroyed);
+        }
     }
 
     protected static void Swing()
