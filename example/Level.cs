@@ -111,7 +111,11 @@ public static class Level
         ground.GetComponent<BoxCollider2D>().isTrigger = true;
 
         var sound = Obj("SoundManager", null, typeof(SoundHelper), typeof(SoundManager));
-        sound.GetComponent<SoundManager>().sorcesCount = 4;
+        var manager = sound.GetComponent<SoundManager>();
+        manager.sorcesCount = 4;
+        manager.effectSound = Obj("Effect Sound", sound, typeof(AudioSource)).GetComponent<AudioSource>();
+        manager.effectSound2 = Obj("Effect Sound 2", sound, typeof(AudioSource)).GetComponent<AudioSource>();
+        manager.music = Obj("Music", sound, typeof(AudioSource)).GetComponent<AudioSource>();
         sound.GetComponent<SoundHelper>().EnemyScream = new[] { AudioClip.Create("Scream", 0.5f) };
 
         var cam = Obj("Main Camera", null, typeof(Camera), typeof(CinemachineBrain));
@@ -190,8 +194,43 @@ public static class Level
         var endless = Obj("Panel Endless Over", canvas);
         endless.SetActive(false);
         canvas.AddComponent<UI>().Set("panelPause", pause).Set("panelLevelCompleted", completed)
-            .Set("panelGameOver", gameOver).Set("panelEndlessLevelOver", endless);
+            .Set("panelGameOver", gameOver).Set("panelEndlessLevelOver", endless).Set("panelChangeColorBlood", BloodColorPanel());
+        Obj("EffectsHelper", canvas, typeof(EffectsHelper));
+        Obj("Dev Text", canvas, typeof(Text), typeof(devText));
         return canvas;
+    }
+
+    /// <summary>The blood colour panel's prefab: a button per colour set, recolouring the blood effects' prefabs.</summary>
+    static GameObject BloodColorPanel()
+    {
+        var colors = Host.Asset<ColorBloodHolder>("Color Blood");
+        colors.colorSets.Add(new ColorBloodHolder.ColorSet { colors = new[] { Color.red, new Color(0.5f, 0, 0) } });
+        colors.colorSets.Add(new ColorBloodHolder.ColorSet { colors = new[] { Color.green, new Color(0, 0.5f, 0), Color.black } });
+        var button = Host.Prefab("Color Button", typeof(Button));
+        Host.Build(() => { Obj("Frame", button, typeof(Image)); Obj("Swatch", button, typeof(Image)); });
+        var panel = Host.Prefab("Panel Change Color Blood");
+        Host.Build(() => Obj("Buttons", panel));
+        var bloods = new System.Collections.Generic.List<ParticleSystem>();
+        foreach (BloodType b in Enum.GetValues(typeof(BloodType)))
+            bloods.Add(Resources.Load<GameObject>("Blood/" + b).GetComponent<ParticleSystem>());
+        Host.Build(() => panel.AddComponent<PanelChangeColorBlood>().Set("colorBlood", colors).Set("bloods", bloods)
+            .Set("btnSelectColor", button).Set("btnGroup", panel.transform.Find("Buttons")));
+        return panel;
+    }
+
+    /// <summary>The endless map: waves from the queue, sent by two InfinitySpawners, with the next-wave message.</summary>
+    public static void Endless(EquipmentPreset equipment, params InfinitySpawnerController.Queue[] waves)
+    {
+        var player = Arena(equipment);
+        Obj("Map", null, typeof(Map)).GetComponent<Map>().Set("isInfinity", true).location = 1;
+        var canvas = Canvas(player, equipment);
+        Obj("Next Wave", canvas, typeof(Text), typeof(Animator), typeof(NextWaveMessage));
+        var spawners = new GameObject("Infinity Spawners");
+        foreach (var x in new[] { -12f, 12f })
+            Obj("Spawner", spawners, typeof(InfinitySpawner)).transform.position = new Vector3(x, 0, 0);
+        var controller = spawners.AddComponent<InfinitySpawnerController>()
+            .Set("MaxEnemyForFirstWave", 2).Set("IncrementEnemiesForWave", 1).Set("EnemyOneTime", 3);
+        controller.QueueEnamies.AddRange(waves);
     }
 
     /// <summary>A timed map: its clock, and spawners that send the given number of Enemy1 each.</summary>
