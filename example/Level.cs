@@ -132,6 +132,15 @@ public static class Level
         var render = Obj("Finishing Render", null);
         Obj("Camera", render, typeof(Camera));
 
+        var player = PlayerObject(equipment);
+        player.AddComponent<PlayerInput>();
+        player.AddComponent<FinishingSystem>().countSoulToRage = 3;
+        return player.GetComponent<Player>();
+    }
+
+    /// <summary>The player's figure: body, stats, its cold weapon (tagged "weapon") and the spell holders.</summary>
+    public static GameObject PlayerObject(EquipmentPreset equipment)
+    {
         var player = Obj("Player", null, typeof(Rigidbody2D), typeof(Animator), typeof(BoxCollider2D));
         player.tag = "Player";
         player.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 2);
@@ -149,9 +158,50 @@ public static class Level
         Obj("Spells", player);
         Obj("Hip", Obj("Bones", player));
         player.AddComponent<Player>().equipment = equipment;
-        player.AddComponent<PlayerInput>();
-        player.AddComponent<FinishingSystem>().countSoulToRage = 3;
-        return player.GetComponent<Player>();
+        return player;
+    }
+
+    /// <summary>The menu: its screens' animator, loading panel with tips, intro, map grid in pages, and upgrades.</summary>
+    public static void Menu(EquipmentPreset equipment)
+    {
+        Obj("SaveController", null, typeof(SaveController));
+        Obj("EventSystem", null, typeof(EventSystem));
+        PlayerObject(equipment);
+        var canvas = new GameObject("Canvas");
+        var loading = Obj("Panel Loading", canvas);
+        var tips = Obj("Tips", loading);
+        for (int i = 1; i <= 3; i++) Obj("Tip " + i, tips);
+        loading.AddComponent<PanelLoading>().Set("holderTolltips", tips.transform);
+        var intro = Obj("Intro", canvas, typeof(AnimationsLauncher));
+        intro.GetComponent<AnimationsLauncher>().Set("intro", Obj("Intro Clip", intro));
+        Obj("Main Menu", canvas, typeof(Animator), typeof(MainMenu)).GetComponent<MainMenu>()
+            .Set("animator", GameObject.Find("Main Menu").GetComponent<Animator>()).Set("panelLoading", loading)
+            .Set("panelMain", Obj("Panel Main", canvas)).Set("animationsLauncher", intro.GetComponent<AnimationsLauncher>());
+
+        var button = Host.Prefab("Map Button", typeof(Button));
+        Host.Build(() => { Obj("Number", button, typeof(Text)); Obj("Boss Mark", button).SetActive(false); });
+        var pages = Obj("Pages", canvas);
+        for (int i = 1; i <= 3; i++)
+        {
+            var page = Obj("Page " + i, pages, typeof(Image));
+            Obj("Title", page, typeof(Text));
+            Obj("Rows", page);
+        }
+        Obj("Padding", pages);
+        Obj("Maps", canvas, typeof(ManagerPanelMaps)).GetComponent<ManagerPanelMaps>().Set("btn", button.transform)
+            .Set("rowBtns", Host.Prefab("Row").transform).Set("btnEmpty", Host.Prefab("Empty Button").transform)
+            .Set("horizontalGroup", pages.transform).Set("scrollbar", Obj("Scrollbar", canvas, typeof(Scrollbar)).GetComponent<Scrollbar>());
+
+        var upgrades = Obj("Upgrades", canvas, typeof(UpgradeSystem));
+        foreach (Property p in Enum.GetValues(typeof(Property)))
+        {
+            var row = Obj(p.ToString(), upgrades);
+            var sub = Obj("Sub", row, typeof(Button)).GetComponent<Button>();
+            sub.interactable = false;
+            row.AddComponent<UpgradableProperty>().Set("property", p).Set("step", p == Property.HealthPoint ? 10f : 0.1f)
+                .Set("txtAmount", Obj("Amount", row, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>())
+                .Set("btnAdd", Obj("Add", row, typeof(Button)).GetComponent<Button>()).Set("btnSub", sub);
+        }
     }
 
     /// <summary>The level's canvas: timer, HUD, joystick, attack and spell buttons, and the panels.</summary>
