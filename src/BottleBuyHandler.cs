@@ -12,7 +12,7 @@ public class BottleBuyHandler : MonoBehaviour
 
     private static List<BottleBuyHandler> buyHandlers = new List<BottleBuyHandler>();
         
-    void Start()
+    void OnEnable()
     {
         buyHandlers.Add(this);
     }
@@ -62,8 +62,7 @@ public class BottleBuyHandler : MonoBehaviour
         
     void OnDisable()
     {
-        // Empties the shared registry for every handler, not just this one; Start runs only once,
-        // so re-enabled handlers stay unregistered.
-        buyHandlers.Clear();
+        // A hidden handler leaves the registry and joins it again when shown.
+        buyHandlers.Remove(this);
     }
 }
