@@ -24,7 +24,7 @@ public class KeyCombo : MonoBehaviour
         if (currentIndex < buttons.Length)
         {
             // Any entry other than the four direction words is read as an input button name.
-            if (buttons[currentIndex] == "down" && Input.GetAxisRaw("Vertical") == -1 || buttons[currentIndex] == "up" && Input.GetAxisRaw("Vertical") == 1|| buttons[currentIndex] == "left" && Input.GetAxisRaw("Vertical") ==-1 || buttons[currentIndex] == "right" && Input.GetMouseButtonDown(0) || buttons[currentIndex] != "down" && buttons[currentIndex] != "up"&& buttons[currentIndex] != "left" && buttons[currentIndex] != "right" && Input.GetButtonDown(buttons[currentIndex]))
+            if (buttons[currentIndex] == "down" && Input.GetAxisRaw("Vertical") == -1 || buttons[currentIndex] == "up" && Input.GetAxisRaw("Vertical") == 1|| buttons[currentIndex] == "left" && Input.GetAxisRaw("Horizontal") ==-1 || buttons[currentIndex] == "right" && Input.GetMouseButtonDown(0) || buttons[currentIndex] != "down" && buttons[currentIndex] != "up"&& buttons[currentIndex] != "left" && buttons[currentIndex] != "right" && Input.GetButtonDown(buttons[currentIndex]))
             {
                 timeLastButtonPressed = Time.time;
                 currentIndex++;

@@ -75,10 +75,10 @@ namespace Cinemachine.Utility
             {
                 Vector3 noTiltVector = Vector3.forward.ProjectOntoPlane(up);
                 // Local forward lies along up, so another reference axis has to serve as the
-                // zero-angle direction.
+                // zero-angle direction, picked by which way forward points along up.
                 if (noTiltVector.AlmostZero())
                 {
-                    if (Vector3.Dot(noTiltVector, up) > 0)
+                    if (Vector3.Dot(Vector3.forward, up) > 0)
                         noTiltVector = Vector3.down.ProjectOntoPlane(up);
                     else
                         noTiltVector = Vector3.up.ProjectOntoPlane(up);
