@@ -306,13 +306,8 @@ namespace UnityEngine
     {
         public static readonly List<string> messages = new List<string>();
         public static readonly List<string> errors = new List<string>();
-        /// <summary>Echo ordinary log lines to the console (errors always go to standard error).</summary>
-        public static bool echo;
-        public static void Log(object message)
-        {
-            messages.Add(message?.ToString());
-            if (echo) Console.WriteLine(message);
-        }
+        /// <summary>Ordinary lines are kept for the host to read; errors also go to standard error.</summary>
+        public static void Log(object message) => messages.Add(message?.ToString());
         public static void LogWarning(object message) => Log(message);
         public static void LogError(object message)
         {

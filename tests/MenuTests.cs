@@ -74,6 +74,9 @@ public class MenuTests : SceneTest
         Assert.Equal("Map Endless", SceneManager.GetActiveScene().name);
 
         Menu();
+        Host.Focus(false);
+        Assert.Contains(GA_Wrapper.events, e => e.tier1 == "time_total 0");
+        Host.Focus(true);
         Object.FindObjectOfType<MainMenu>().Quit();
         Assert.True(Application.quitRequested);
         Assert.Contains(GA_Wrapper.events, e => e.tier1 == "time_in_game 0");
