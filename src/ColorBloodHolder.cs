@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// The blood colour sets that PanelChangeColorBlood offers.
 /// </summary>
-[CreateAssetMenu(menuName = "Stickman Reaper/Color Blood", fileName = "Color Blood")]
 public class ColorBloodHolder : ScriptableObject
 {
     [System.Serializable]

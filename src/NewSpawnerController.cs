@@ -39,10 +39,15 @@ public class NewSpawnerController : MonoBehaviour
             if (!Battleground.IsLocked)
             {
                 // Spawners take turns; one that has sent all its enemies is passed over.
-                while (spawners[i % spawners.Length].count_enemy <= 0)
-                    i++;
-                spawners[i % spawners.Length].Spawn();
-                i++;
+                NewSpawner next = null;
+                for (int tries = 0; tries < spawners.Length && next == null; tries++, i++)
+                {
+                    if (spawners[i % spawners.Length].count_enemy > 0)
+                        next = spawners[i % spawners.Length];
+                }
+                if (next == null)
+                    yield break;
+                next.Spawn();
             }
         }
     }

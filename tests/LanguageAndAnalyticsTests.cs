@@ -18,11 +18,11 @@ public class LanguageAndAnalyticsTests : LevelTest
             play.GetComponent<TextMeshProUGUI>().text = "PLAY";
             play.AddComponent<LanguageFitter>();
             var name = new GameObject("Name", typeof(TextMeshProUGUI));
-            name.GetComponent<TextMeshProUGUI>().text = "Reaper";
+            name.GetComponent<TextMeshProUGUI>().text = "Grim";
             name.AddComponent<LanguageFitter>();
             Host.Frame();
             Assert.Equal("ИГРАТЬ", play.GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("Reaper", name.GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("Grim", name.GetComponent<TextMeshProUGUI>().text);
 
             Application.systemLanguage = SystemLanguage.English;
             var shop = new GameObject("Shop", typeof(TextMeshProUGUI), typeof(LanguageFitter));

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace Items
 {
-    [CreateAssetMenu(fileName = "New Bottle", menuName = "Stickman Reaper/Bottle")]
     public class Bottle : Item
     {
         [Header("Свойства Бутылки")]
