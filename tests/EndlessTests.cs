@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,13 +12,9 @@ public class EndlessTests : LevelTest
     InfinitySpawnerController Endless(int savedWave, params InfinitySpawnerController.Queue[] waves)
     {
         PlayerPrefs.SetInt("CurrentWave", savedWave);
-        equipment = Level.Equipment(Level.Scythe());
-        Level.RegisterPrefabs();
         Resources.Register("Enemies/" + Wrag.Enemy2, Level.Enemy<EnemySimple>("Enemy2"));
         Resources.Register("Enemies/" + Wrag.Dic, Level.Enemy<EnemyDic>("Dic"));
-        SceneManager.Register("Map Endless", () => Level.Endless(equipment, waves));
-        SceneManager.Build("Map Endless");
-        player = Object.FindObjectOfType<Player>();
+        Load("Map Endless", e => Level.Endless(e, waves));
         return Object.FindObjectOfType<InfinitySpawnerController>();
     }
 

@@ -9,17 +9,21 @@ public abstract class LevelTest : SceneTest
     protected Stats playerStats;
     protected EquipmentPreset equipment;
 
-    protected void Timed(int perSpawner = 0, int seconds = 90, System.Action<EquipmentPreset> before = null, System.Action more = null)
+    /// <summary>Registers the prefabs and the scene that build makes with the equipment, loads it and runs its first frame.</summary>
+    protected void Load(string scene, System.Action<EquipmentPreset> build, System.Action<EquipmentPreset> before = null)
     {
         equipment = Level.Equipment(Level.Scythe());
         before?.Invoke(equipment);
         Level.RegisterPrefabs();
-        SceneManager.Register("map1", () => { Level.Timed(1, 1, seconds, perSpawner, equipment); more?.Invoke(); });
-        SceneManager.Build("map1");
+        SceneManager.Register(scene, () => build(equipment));
+        SceneManager.Build(scene);
         player = Object.FindObjectOfType<Player>();
         playerStats = player.GetComponent<Stats>();
         Host.Frame();
     }
+
+    protected void Timed(int perSpawner = 0, int seconds = 90, System.Action<EquipmentPreset> before = null, System.Action more = null) =>
+        Load("map1", e => { Level.Timed(1, 1, seconds, perSpawner, e); more?.Invoke(); }, before);
 
     /// <summary>An enemy (by default Enemy1) sent by a spawner placed at x.</summary>
     protected Enemy Spawn(float x, GameObject prefab = null)

@@ -5,17 +5,14 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : SceneTest
+public class MenuTests : LevelTest
 {
-    static void Menu(string startState = "")
+    void Menu(string startState = "")
     {
         MainMenu.startState = startState;
-        var equipment = Level.Equipment(Level.Scythe());
-        SceneManager.Register("Menu", () => Level.Menu(equipment));
+        Load("Menu", Level.Menu);
         foreach (var name in new[] { "map1", "map8 Boss", "Map Endless" })
             SceneManager.Register(name, () => new GameObject(name + " loaded"));
-        SceneManager.Build("Menu");
-        Host.Frame();
     }
 
     static Button MapButton(int number) =>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -8,13 +7,7 @@ public class UpgradeTests : LevelTest
     static UpgradableProperty Row(Property p) => GameObject.Find(p.ToString()).GetComponent<UpgradableProperty>();
     static Button Button(Property p, string name) => GameObject.Find(p.ToString()).transform.Find(name).GetComponent<Button>();
 
-    static void Menu()
-    {
-        var equipment = Level.Equipment(Level.Scythe());
-        SceneManager.Register("Menu", () => Level.Menu(equipment));
-        SceneManager.Build("Menu");
-        Host.Frame();
-    }
+    void Menu() => Load("Menu", Level.Menu);
 
     [Fact]
     public void PointsAreSpentAndTakenBackRowByRowSurviveARestartAndTheLevelsPlayerGetsTheStats()
