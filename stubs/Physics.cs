@@ -98,21 +98,23 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         internal static void Reset() => touching.Clear();
 
-        static List<Collider2D> Colliders() => World.LiveComponents().OfType<Collider2D>()
-            .Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated)).ToList();
+        /// <summary>The enabled colliders, with their bodies, leaving out those whose body is not simulated.</summary>
+        static List<(Collider2D collider, Rigidbody2D body)> Bodies() => World.LiveComponents().OfType<Collider2D>()
+            .Where(c => c.enabled).Select(c => (c, c.attachedRigidbody)).Where(p => p.Item2 == null || p.Item2.simulated).ToList();
+
+        static List<Collider2D> Colliders() => Bodies().Select(p => p.collider).ToList();
 
         /// <summary>One fixed step: enter, stay and exit messages for every pair of overlapping colliders.</summary>
         internal static void Step()
         {
-            var all = Colliders();
+            var all = Bodies();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider2D a = all[i], b = all[j];
+                    Collider2D a = all[i].collider, b = all[j].collider;
                     if (a.gameObject == b.gameObject) continue;
-                    var ra = a.attachedRigidbody;
-                    if (ra != null && ra == b.attachedRigidbody) continue;
+                    if (all[i].body != null && all[i].body == all[j].body) continue;
                     if (Overlap(a, b)) now.Add((a, b));
                 }
             foreach (var (a, b) in now.ToList())
@@ -148,8 +150,9 @@ namespace UnityEngine
             var pts = new List<Vector2>();
             if (!a.IsCircle && !b.IsCircle)
             {
-                pts.AddRange(a.WorldPoints().Where(p => Inside(b.WorldPoints(), p)));
-                pts.AddRange(b.WorldPoints().Where(p => Inside(a.WorldPoints(), p)));
+                Vector2[] pa = a.WorldPoints(), pb = b.WorldPoints();
+                pts.AddRange(pa.Where(p => Inside(pb, p)));
+                pts.AddRange(pb.Where(p => Inside(pa, p)));
             }
             if (pts.Count == 0) return (a.Center + b.Center) / 2;
             return new Vector2(pts.Average(p => p.x), pts.Average(p => p.y));
