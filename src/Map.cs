@@ -115,7 +115,7 @@ public class Map : MonoBehaviour
 
     /// <summary>
     /// The earnings of the map go to the saves when it is completed, or when the endless run ends; a timed map
-    /// is then marked completed and the next one opened. A boss map hears LevelCompleted from the boss and
+    /// adds its bonus exp, and is then marked completed and the next one opened. A boss map hears LevelCompleted from the boss and
     /// from its own check, so the credit is taken once.
     /// </summary>
     void Credit()
@@ -123,7 +123,7 @@ public class Map : MonoBehaviour
         EventSystem.StopListening(isInfinity ? EventKey.PlayerDestroy : EventKey.LevelCompleted, Credit);
         ShopManager.coins += coinsOnMap;
         ShopManager.fearters += fearterOnMap;
-        UpgradeSystem.exp += expOnMap + bonus_exp;
+        UpgradeSystem.exp += expOnMap + (isInfinity ? 0 : bonus_exp);
         if (!isInfinity)
         {
             SaveController.completedMaps[GetMapIndex()] = true;

@@ -33,8 +33,8 @@ public class PanelPause : MonoBehaviour
     EffectsHelper.SetTransparent(mainPanel, 0, 0.63f, 0.039f);
     EffectsHelper.SetTransparent(holderButtons, 0, 1, 0.05f);
 
-    // Keeps the speed in effect before pausing; Restart puts it back, while Resume uses the map
-    // defaults instead.
+    // Keeps the speed in effect before pausing; Restart and LoadMenu put it back, while Resume uses
+    // the map defaults instead.
     oldTime = Time.timeScale;
     oldFixedTime = Time.fixedDeltaTime;
 
@@ -87,6 +87,8 @@ public class PanelPause : MonoBehaviour
 
   public void LoadMenu()
   {
+    Time.timeScale = oldTime;
+    Time.fixedDeltaTime = oldFixedTime;
     SceneManager.LoadScene("Menu");
     MainMenu.startState = "Maps";
   }

@@ -24,6 +24,7 @@ public class Player : MonoBehaviour, IDestroyable
     float maxHealth;
     bool stunned;
     bool dead;
+    bool started;
 
     void Awake()
     {
@@ -63,6 +64,8 @@ public class Player : MonoBehaviour, IDestroyable
     {
         if (dead || stunned)
             direction = 0;
+        if (direction != 0)
+            StartGame();
 
         animator.SetFloat("Speed", Mathf.Abs(direction));
         if ((direction > 0 && !IsRightFace()) || (direction < 0 && IsRightFace()))
@@ -95,6 +98,7 @@ public class Player : MonoBehaviour, IDestroyable
         if (dead || stunned)
             return;
 
+        StartGame();
         animator.SetTrigger("Jump");
         body.velocity = new Vector2(direction * speed, jumpForce);
     }
@@ -107,8 +111,21 @@ public class Player : MonoBehaviour, IDestroyable
         if (dead || stunned)
             return;
 
+        StartGame();
         Action = true;
         animator.SetTrigger("Attack");
+    }
+
+    /// <summary>
+    /// The player's first move or attack starts the game, once.
+    /// </summary>
+    void StartGame()
+    {
+        if (started)
+            return;
+
+        started = true;
+        EventSystem.TriggerEvent(EventKey.StartGame);
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A spell's button: once its spell is cast, it is not interactable until the equipped item's SpellColDown
-/// has passed. Slot 0 is the weapon's spell, 1 and 2 the equipped spells.
+/// has passed. Slot 0 is the weapon's spell, 1 and 2 the equipped spells; an empty slot has no cooldown.
 /// </summary>
 [RequireComponent(typeof(Button))]
 public class SpellButton : MonoBehaviour
@@ -16,7 +16,8 @@ public class SpellButton : MonoBehaviour
 
     public void ColDown()
     {
-        StartCoroutine(WaitColDown());
+        if (slot == 0 || (slot == 1 ? equipment.spell_1 : equipment.spell_2))
+            StartCoroutine(WaitColDown());
     }
 
     IEnumerator WaitColDown()

@@ -23,6 +23,7 @@ public class EndlessTests : LevelTest
     {
         InfinitySpawnerController.countPassedWave = 8;
         var controller = Endless(1, Wave(1, Wrag.Enemy1));
+        Map.bonus_exp = 9;
         new GameObject("Player's hand").AddComponent<Autoplay>();
         Assert.True(Host.RunUntil(() => Battleground.Child > 0, 3));
         Assert.Equal("WAVE 1", GameObject.Find("Next Wave").GetComponent<Text>().text);
@@ -49,6 +50,7 @@ public class EndlessTests : LevelTest
         Assert.True(((GameObject)ui.Get("panelEndlessLevelOver")).activeSelf);
         Assert.Equal(6, ShopManager.fearters);
         Assert.Equal(2 * PullOfDeath.DeathForAllTime, ShopManager.coins);
+        Assert.Equal(Map.expOnMap, UpgradeSystem.exp);
         Assert.Equal(1, Time.timeScale);
     }
 

@@ -9,8 +9,11 @@ public class PlayerTests : LevelTest
     {
         Timed();
         var joystick = Object.FindObjectOfType<InputJoystick>();
+        Host.Run(0.5f);
+        Assert.NotNull(GameObject.Find("btn Change Color Blood"));
         joystick.OnDrag(new PointerEventData { position = joystick.transform.position + new Vector3(100, 0, 0) });
         Host.Run(0.5f);
+        Assert.Null(GameObject.Find("btn Change Color Blood"));
         Assert.InRange(player.transform.position.x, 3.5f, 4.5f);
         joystick.OnDrag(new PointerEventData { position = joystick.transform.position + new Vector3(-100, 0, 0) });
         Host.Frame();

@@ -39,9 +39,13 @@ public class UiTests : LevelTest
         Assert.NotSame(ui, Object.FindObjectOfType<UI>());
         Assert.Equal("map1", SceneManager.GetActiveScene().name);
 
+        Object.FindObjectOfType<UI>().OnPause();
+        Host.Run(0.3f);
         ((GameObject)Object.FindObjectOfType<UI>().Get("panelPause")).GetComponent<PanelPause>().LoadMenu();
         Host.Frame();
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
         Assert.Equal("Maps", MainMenu.startState);
     }
 

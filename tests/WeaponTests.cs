@@ -53,6 +53,9 @@ public class WeaponTests : LevelTest
         Assert.False(button.interactable);
         Host.Run(0.2f);
         Assert.True(button.interactable);
+        var empty = GameObject.Find("Btn_Spell1").GetComponent<Button>();
+        empty.onClick.Invoke();
+        Assert.True(empty.interactable);
     }
 
     static void EvolutionEffect()
