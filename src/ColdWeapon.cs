@@ -118,7 +118,7 @@ public class ColdWeapon : Weapon {
 
         var sm = sparks.main;
         // The ×100 speed offsets the 1/100 time scale set next, so the sparks play at a visible
-        // pace.
+        // pace; it goes back where the time scale does.
         sm.simulationSpeed *= 100;
 
         Time.timeScale = oldTimeScale / 100;
@@ -150,6 +150,7 @@ public class ColdWeapon : Weapon {
         effect.transform.position = new Vector3(0, 888, 0);
         Time.timeScale = oldTimeScale;
         Time.fixedDeltaTime = oldFixedDeltaTime;
+        sm.simulationSpeed /= 100;
 
         weaponRenderer.sortingOrder = 2;
         yield return new WaitForSeconds(0.8f);

@@ -25,6 +25,7 @@ public class Player : MonoBehaviour, IDestroyable
     bool stunned;
     bool dead;
     bool started;
+    Coroutine stun;
 
     void Awake()
     {
@@ -140,9 +141,14 @@ public class Player : MonoBehaviour, IDestroyable
         UI.Coldown(stateName);
     }
 
+    /// <summary>
+    /// A new stun replaces the running one, so the player stays stunned for the whole time of the latest.
+    /// </summary>
     public void Stun(float time)
     {
-        StartCoroutine(Stunned(time));
+        if (stun != null)
+            StopCoroutine(stun);
+        stun = StartCoroutine(Stunned(time));
     }
 
     IEnumerator Stunned(float time)

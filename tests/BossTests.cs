@@ -181,13 +181,14 @@ public class BossTests : LevelTest
     public void TheOlderBossFillsItsBarAndTheGolemsSandWaveStunsAndBlowsThePlayerAway()
     {
         Timed();
-        var old = new GameObject("Old Boss");
-        old.AddComponent<Boss>().maxHP = 200;
-        old.AddComponent<Stats>().healtPoint = 150;
-        UI.ShowBossHealthbar();
+        var prefab = Level.Enemy<EnemySimple>("Old Boss", health: 150);
+        Host.Build(() => prefab.AddComponent<Boss>().maxHP = 200);
+        var old = Spawn(1.6f, prefab);
         Host.Frame();
-        EventSystem.TriggerEvent(EventKey.DamageOnBoss);
-        Assert.Equal(-50, GameObject.Find("Bar").GetComponent<RectTransform>().sizeDelta.x, 2);
+        Assert.NotNull(GameObject.Find("Healthbar Boss"));
+        Swing();
+        Assert.InRange(old.stat.healtPoint, 1, 149);
+        Assert.Equal(old.stat.healtPoint - 200, GameObject.Find("Bar").GetComponent<RectTransform>().sizeDelta.x, 2);
 
         Spawn(6, BossPrefab<BossGolemDesert>());
         var wave = new GameObject("Sand Wave");
@@ -197,5 +198,11 @@ public class BossTests : LevelTest
         Host.Run(0.5f);
         Assert.True(player.GetComponent<Animator>().GetBool("Stun"));
         Assert.True(player.transform.position.x < -1);
+        Host.Run(2.5f);
+        Object.Instantiate(wave).transform.position = player.transform.position;
+        Host.Run(5);
+        Assert.True(player.GetComponent<Animator>().GetBool("Stun"));
+        Host.Run(1);
+        Assert.False(player.GetComponent<Animator>().GetBool("Stun"));
     }
 }

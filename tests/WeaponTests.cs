@@ -88,6 +88,7 @@ public class WeaponTests : LevelTest
         Assert.Equal("Scythe 1", player.animatorName);
         Host.Run(0.9f);
         Assert.Equal("Scythe 2", player.animatorName);
+        Assert.Equal(1, GameObject.Find("Sparks").GetComponent<ParticleSystem>().main.simulationSpeed);
     }
 
     [Fact]
