@@ -1,11 +1,13 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The engine's animation clips, which do not play here: where a clip would fire an animation event,
 /// this makes the call. The player's attack clips (Atack_1..3) switch the weapon's collider on and off;
-/// an enemy's eating clip calls its Attack every biteInterval seconds. It is the scene's first object, so
-/// its calls come before the game's scripts update in the same frame.
+/// a spell's clip (Weapon_Spell, Spell2, Spell3) switches the spell's object on and swings its weapons for
+/// the clip's time; an enemy's eating clip calls its Attack every biteInterval seconds. It is the scene's
+/// first object, so its calls come before the game's scripts update in the same frame.
 /// </summary>
 public class ClipEvents : MonoBehaviour
 {
@@ -14,8 +16,10 @@ public class ClipEvents : MonoBehaviour
 
     readonly Dictionary<Enemy, float> nextBite = new Dictionary<Enemy, float>();
     readonly AnimationClip[] attacks = { new AnimationClip { name = "Atack_1" }, new AnimationClip { name = "Atack_2" }, new AnimationClip { name = "Atack_3" } };
+    readonly string[] spells = { "Weapon_Spell", "Spell2", "Spell3" };
     int attack;
     float swingEnds = -1;
+    bool casting;
 
     void Update()
     {
@@ -33,6 +37,8 @@ public class ClipEvents : MonoBehaviour
             swingEnds = -1;
             if (player) player.currentWeapon.SwingEnd();
         }
+        if (animator && !casting && System.Array.IndexOf(spells, animator.currentState) >= 0)
+            StartCoroutine(Cast(player, animator));
 
         foreach (var enemy in FindObjectsOfType<Enemy>())
         {
@@ -44,5 +50,28 @@ public class ClipEvents : MonoBehaviour
                 nextBite[enemy] = Time.time + biteInterval;
             }
         }
+    }
+
+    /// <summary>The spell's object goes on, its weapons swing from the next frame (once started) until the
+    /// clip ends, then it goes off and the state ends. An empty slot's state casts nothing.</summary>
+    IEnumerator Cast(Player player, Animator animator)
+    {
+        casting = true;
+        var equipment = player.equipment;
+        var item = animator.currentState == "Spell2" ? equipment.spell_1 : animator.currentState == "Spell3" ? equipment.spell_2 : null;
+        var spell = animator.currentState == "Weapon_Spell" ? player.transform.Find("WeaponSpell").GetChild(0)
+            : item ? player.transform.Find("Spells").Find(item.spell.name) : null;
+        if (spell)
+        {
+            spell.gameObject.SetActive(true);
+            yield return null;
+            var weapons = spell.GetComponentsInChildren<Weapon>();
+            foreach (var weapon in weapons) weapon.SwingStart();
+            yield return new WaitForSeconds(item ? item.spellClip.length : equipment.weapon.WeaponSpellClip.length);
+            foreach (var weapon in weapons) weapon.SwingEnd();
+            spell.gameObject.SetActive(false);
+        }
+        animator.currentState = "";
+        casting = false;
     }
 }

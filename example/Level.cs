@@ -25,6 +25,8 @@ public static class Level
     {
         var spell = Host.Prefab("Scythe Spell", typeof(WeaponSpell), typeof(BoxCollider2D));
         spell.tag = "weapon";
+        spell.GetComponent<BoxCollider2D>().size = new Vector2(4, 2);
+        spell.GetComponent<BoxCollider2D>().enabled = false;
         spell.SetActive(false);
         var w = Host.Asset<Items.Weapon>("Scythe");
         w.titleName = "Scythe";
@@ -204,7 +206,7 @@ public static class Level
         }
     }
 
-    /// <summary>The level's canvas: timer, HUD, joystick, attack and spell buttons, and the panels.</summary>
+    /// <summary>The level's canvas: timer, HUD, joystick, attack, jump and spell buttons, and the panels.</summary>
     public static GameObject Canvas(Player player, EquipmentPreset equipment)
     {
         var canvas = new GameObject("Canvas");
@@ -219,6 +221,7 @@ public static class Level
         Obj("Handle", joystick, typeof(Image));
         var attack = Obj("btnAttack", hud, typeof(Button));
         attack.GetComponent<Button>().onClick.AddListener(player.Attack);
+        Obj("btnJump", hud, typeof(Button)).GetComponent<Button>().onClick.AddListener(player.GetComponent<PlayerInput>().Jumping);
         string[] spells = { "Weapon_Spell", "Spell2", "Spell3" };
         string[] buttons = { "Btn_Weapon_Spell", "Btn_Spell1", "Btn_Spell2" };
         for (int i = 0; i < 3; i++)

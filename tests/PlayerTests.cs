@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlayerTests : LevelTest
@@ -23,7 +24,7 @@ public class PlayerTests : LevelTest
         Host.Frame();
         Assert.Equal(stopped, player.transform.position.x);
 
-        player.GetComponent<PlayerInput>().Jumping();
+        GameObject.Find("btnJump").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(12, player.GetComponent<Rigidbody2D>().velocity.y);
         Assert.True(player.GetComponent<Animator>().GetTrigger("Jump"));
 

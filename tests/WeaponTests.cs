@@ -6,8 +6,10 @@ public class WeaponTests : LevelTest
 {
     static Items.Spell Fireball()
     {
-        var prefab = Host.Prefab("Fireball", typeof(Weapon));
-        Part(prefab, "Flame", 0, 0, typeof(Weapon));
+        var prefab = Host.Prefab("Fireball", typeof(Weapon), typeof(BoxCollider2D));
+        Part(prefab, "Flame", 0, 0, typeof(Weapon), typeof(BoxCollider2D));
+        foreach (var c in prefab.GetComponentsInChildren<BoxCollider2D>()) { c.enabled = false; c.gameObject.tag = "weapon"; }
+        prefab.SetActive(false);
         var spell = Host.Asset<Items.Spell>("Fireball");
         spell.spell = prefab;
         spell.damage = 30;
@@ -45,12 +47,20 @@ public class WeaponTests : LevelTest
         Assert.Equal("Scythe 2", player.animatorName);
         Assert.Equal("Scythe 2", player.currentWeapon.GetWeaponSprite().name);
 
+        var enemy = Spawn(0.8f, Level.Enemy<EnemySimple>("Tough", health: 300));
+        Host.Frame();
+        float health = enemy.stat.healtPoint;
         var button = GameObject.Find("Btn_Spell2").GetComponent<Button>();
         button.onClick.Invoke();
         Assert.Equal("Spell3", animator.currentState);
         Assert.False(button.interactable);
         Host.Run(1.9f);
         Assert.False(button.interactable);
+        Assert.Equal(health - 30, enemy.stat.healtPoint);
+        Assert.False(spell.gameObject.activeSelf);
+        GameObject.Find("Btn_Weapon_Spell").GetComponent<Button>().onClick.Invoke();
+        Host.Run(1.5f);
+        Assert.Equal(health - 55, enemy.stat.healtPoint);
         Host.Run(0.2f);
         Assert.True(button.interactable);
         var empty = GameObject.Find("Btn_Spell1").GetComponent<Button>();
