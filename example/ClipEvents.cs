@@ -16,7 +16,6 @@ public class ClipEvents : MonoBehaviour
 
     readonly Dictionary<Enemy, float> nextBite = new Dictionary<Enemy, float>();
     readonly AnimationClip[] attacks = { new AnimationClip { name = "Atack_1" }, new AnimationClip { name = "Atack_2" }, new AnimationClip { name = "Atack_3" } };
-    readonly string[] spells = { "Weapon_Spell", "Spell2", "Spell3" };
     int attack;
     float swingEnds = -1;
     bool casting;
@@ -37,7 +36,7 @@ public class ClipEvents : MonoBehaviour
             swingEnds = -1;
             if (player) player.currentWeapon.SwingEnd();
         }
-        if (animator && !casting && System.Array.IndexOf(spells, animator.currentState) >= 0)
+        if (animator && !casting && System.Array.IndexOf(Level.SpellStates, animator.currentState) >= 0)
             StartCoroutine(Cast(player, animator));
 
         foreach (var enemy in FindObjectsOfType<Enemy>())
@@ -58,8 +57,9 @@ public class ClipEvents : MonoBehaviour
     {
         casting = true;
         var equipment = player.equipment;
-        var item = animator.currentState == "Spell2" ? equipment.spell_1 : animator.currentState == "Spell3" ? equipment.spell_2 : null;
-        var spell = animator.currentState == "Weapon_Spell" ? player.transform.Find("WeaponSpell").GetChild(0)
+        string state = animator.currentState;
+        var item = state == "Spell2" ? equipment.spell_1 : state == "Spell3" ? equipment.spell_2 : null;
+        var spell = state == "Weapon_Spell" ? player.transform.Find("WeaponSpell").GetChild(0)
             : item ? player.transform.Find("Spells").Find(item.spell.name) : null;
         if (spell)
         {

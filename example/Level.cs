@@ -18,6 +18,9 @@ public static class Level
         return go;
     }
 
+    /// <summary>The player's spell states, in the order of the spell buttons.</summary>
+    public static readonly string[] SpellStates = { "Weapon_Spell", "Spell2", "Spell3" };
+
     static Sprite Sprite(string name) => UnityEngine.Sprite.Create(name);
     static RuntimeAnimatorController Controller(string name) => new RuntimeAnimatorController { name = name };
 
@@ -222,11 +225,10 @@ public static class Level
         var attack = Obj("btnAttack", hud, typeof(Button));
         attack.GetComponent<Button>().onClick.AddListener(player.Attack);
         Obj("btnJump", hud, typeof(Button)).GetComponent<Button>().onClick.AddListener(player.GetComponent<PlayerInput>().Jumping);
-        string[] spells = { "Weapon_Spell", "Spell2", "Spell3" };
         string[] buttons = { "Btn_Weapon_Spell", "Btn_Spell1", "Btn_Spell2" };
         for (int i = 0; i < 3; i++)
         {
-            var spell = spells[i];
+            var spell = SpellStates[i];
             var button = Obj(buttons[i], hud, typeof(SpellButton));
             button.GetComponent<SpellButton>().Set("equipment", equipment).Set("slot", i);
             button.GetComponent<Button>().onClick.AddListener(() => player.Spell(spell));

@@ -115,8 +115,8 @@ public class Map : MonoBehaviour
 
     /// <summary>
     /// The earnings of the map go to the saves when it is completed, or when the endless run ends; a timed map
-    /// adds its bonus exp, and is then marked completed and the next one opened. A boss map hears LevelCompleted from the boss and
-    /// from its own check, so the credit is taken once.
+    /// adds its bonus exp, and is then marked completed and the next one opened. A boss map hears
+    /// LevelCompleted from the boss and from its own check, so the credit is taken once.
     /// </summary>
     void Credit()
     {
