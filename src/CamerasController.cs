@@ -62,6 +62,7 @@ public class CamerasController : MonoBehaviour {
     }
 
     public static void SwitchToPlayerTarget() {
+        instance.StopAllCoroutines();
         vcam1.Priority = 10;
         vcam1Group.Priority = 9;
         vcam1GroupNoise.Priority = 9;

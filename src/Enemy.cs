@@ -212,6 +212,7 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
         if (Input.GetKeyDown(KeyCode.Q))
         {
             Eye.SetActive(true);
+            StopCoroutine(playerDetectorCorout);
             playerDetectorCorout = StartCoroutine(PlayerDetector());
         }
     }

@@ -72,7 +72,8 @@ public class EnemyArmored : Enemy
     public override void Destroy(Vector3 direction = default(Vector3))
     {
 
-        eW.OnDestriyWeapon();
+        if (eW)
+            eW.OnDestriyWeapon();
         base.Destroy(direction);
     }
 

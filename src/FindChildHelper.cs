@@ -26,6 +26,7 @@ public class FindChildHelper : MonoBehaviour
     /// </summary>
     public Transform[] FindChild(Transform x)
     {
+        chilList.Clear();
         Loop(x);
         Transform[] array = chilList.ToArray();
         return array;

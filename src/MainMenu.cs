@@ -153,13 +153,15 @@ public class MainMenu : MonoBehaviour
   }
 
   /// <summary>
-  /// Adds the session length to the saved total but does not reset timeStartGame, so a second call
-  /// before SetTimeStartGame counts the same minutes again.
+  /// Adds the session length to the saved total and moves timeStartGame to now, so a second call
+  /// counts no minute twice.
   /// </summary>
   public static int GetTimeInGame()
   {
-    timeInGameTotal += GetCurrentTime() - timeStartGame;
-    return GetCurrentTime() - timeStartGame;
+    int minutes = GetCurrentTime() - timeStartGame;
+    timeInGameTotal += minutes;
+    timeStartGame += minutes;
+    return minutes;
   }
 
   public void Quit()

@@ -87,10 +87,10 @@ public class ManagerPanelMaps : MonoBehaviour
       Instantiate(btnEmpty, curRow);
     }
 
-    // One child of horizontalGroup is not a page; with 4 pages the step is 1/3. If the only child
-    // is that one, the step is division by zero.
+    // One child of horizontalGroup is not a page; with 4 pages the step is 1/3. With a single page
+    // the step is division by zero.
     countPageMaps = horizontalGroup.childCount - 1;
-    stepLeafMaps = 1f / (countPageMaps);
+    stepLeafMaps = 1f / (countPageMaps - 1);
   }
 
   Action ebanayiZatichka;

@@ -53,6 +53,7 @@ public class PanelPause : MonoBehaviour
 
   public void Resume()
   {
+    StopAllCoroutines();
     Time.timeScale = Map.normalTimeScale;
     Time.fixedDeltaTime = Map.normalFixedDeltaTime;
     if(SoundManager.instance)

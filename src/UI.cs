@@ -93,21 +93,20 @@ public class UI : MonoBehaviour
   void OnEnable()
   {
     EventSystem.StartListening(EventKey.LevelCompleted, ShowPanelLevelCompleted);
-    // This lambda is a different instance from the one passed in OnDisable, so the StopListening
-    // call there cannot match it.
-    EventSystem.StartListening(EventKey.StartGame, () => {
-      btnColorBlood.SetActive(false);
-    });
+    EventSystem.StartListening(EventKey.StartGame, HideColorBlood);
     EventSystem.StartListening<string>(EventKey.GameOver, GameOver);
   }
 
   void OnDisable()
   {
     EventSystem.StopListening(EventKey.LevelCompleted, ShowPanelLevelCompleted);
-    EventSystem.StopListening(EventKey.StartGame, () => {
-      btnColorBlood.SetActive(false);
-    });
+    EventSystem.StopListening(EventKey.StartGame, HideColorBlood);
     EventSystem.StopListening<string>(EventKey.GameOver, GameOver);
+  }
+
+  void HideColorBlood()
+  {
+    btnColorBlood.SetActive(false);
   }
 
   void Update()

@@ -29,6 +29,11 @@ public class CameraTests : LevelTest
         Assert.Same(Cam("CM vcam1 Group"), brain.ActiveVirtualCamera);
         CamerasController.SwitchToPlayerTarget();
         Assert.Same(Cam("CM vcam1"), brain.ActiveVirtualCamera);
+        CamerasController.SwitchToGroupTarget(enemy.gameObject);
+        CamerasController.Shake(0.5f);
+        CamerasController.SwitchToPlayerTarget();
+        Host.Run(0.6f);
+        Assert.Equal(9, Cam("CM vcam1 Group").Priority);
 
         var mover = new GameObject("Editor Camera").AddComponent<CameraMovement>();
         Input.PressKey(KeyCode.RightArrow);

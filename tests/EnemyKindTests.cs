@@ -71,6 +71,12 @@ public class EnemyKindTests : LevelTest
         var slash = armored.transform.Find("Weapon/Slash").gameObject;
         armored.Destroy(Vector3.zero);
         Assert.False(slash.activeSelf);
+
+        var bare = (EnemyArmored)Spawn(-1.6f, Level.Enemy<EnemyArmored>("Bare"));
+        Host.Frame();
+        bare.Destroy(Vector3.zero);
+        Host.Frame();
+        Assert.True(bare == null);
     }
 
     [Fact]

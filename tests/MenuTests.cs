@@ -45,7 +45,7 @@ public class MenuTests : LevelTest
 
         Object.FindObjectOfType<ManagerPanelMaps>().OnButtonNext(0);
         Host.Run(1);
-        Assert.Equal(1 / 3f, GameObject.Find("Scrollbar").GetComponent<Scrollbar>().value, 2);
+        Assert.Equal(0.5f, GameObject.Find("Scrollbar").GetComponent<Scrollbar>().value, 2);
 
         MapButton(8).onClick.Invoke();
         var tips = GameObject.Find("Tips").transform;

@@ -11,7 +11,11 @@ public class PlayerTests : LevelTest
         Timed();
         var joystick = Object.FindObjectOfType<InputJoystick>();
         Host.Run(0.5f);
+        var ui = Object.FindObjectOfType<UI>();
+        ui.enabled = false;
+        EventSystem.TriggerEvent(EventKey.StartGame);
         Assert.NotNull(GameObject.Find("btn Change Color Blood"));
+        ui.enabled = true;
         joystick.OnDrag(new PointerEventData { position = joystick.transform.position + new Vector3(100, 0, 0) });
         Host.Run(0.5f);
         Assert.Null(GameObject.Find("btn Change Color Blood"));

@@ -43,7 +43,9 @@ public class SmallPartsTests : LevelTest
         var b = Level.Obj("B", root);
         Level.Obj("C", b);
         Level.Obj("D", root);
-        Assert.Equal(new[] { "C", "B", "D" }, new FindChildHelper().FindChild(root.transform).Select(t => t.name));
+        var helper = new FindChildHelper();
+        helper.FindChild(root.transform);
+        Assert.Equal(new[] { "C", "B", "D" }, helper.FindChild(root.transform).Select(t => t.name));
 
         var shovel = Host.Prefab("Shovel", typeof(SpriteRenderer), typeof(ShovelSpell));
         var spawn = new GameObject("Shovel Spawn");
@@ -79,7 +81,7 @@ public class SmallPartsTests : LevelTest
     }
 
     [Fact]
-    public void AComboStepsOnEachMatchingInputRestartsAfterAPauseAndReadsLeftOnTheHorizontalAxis()
+    public void AComboStepsOnEachNewInputRestartsAfterAPauseAndReadsLeftOnTheHorizontalAxis()
     {
         var combo = new GameObject("Combo").AddComponent<KeyCombo>();
         combo.buttons = new[] { "down", "left", "Fire1" };
@@ -104,5 +106,11 @@ public class SmallPartsTests : LevelTest
         Host.Run(0.5f);
         Assert.False(Step("Horizontal", -1));
         Assert.Equal(0, combo.Get("currentIndex"));
+
+        combo.buttons = new[] { "down", "down" };
+        Assert.False(Step("Vertical", -1));
+        Assert.False(Step("Vertical", -1));
+        Assert.False(Step(null, 0));
+        Assert.True(Step("Vertical", -1));
     }
 }

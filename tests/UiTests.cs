@@ -30,6 +30,12 @@ public class UiTests : LevelTest
         Assert.NotNull(GameObject.Find("Joystick"));
         Host.Run(0.3f);
         Assert.False(pause.activeSelf);
+        ui.OnPause();
+        Host.Run(0.1f);
+        pause.GetComponent<PanelPause>().Resume();
+        Host.Run(0.3f);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(pause.activeSelf);
 
         ui.OnPause();
         Host.Run(0.3f);
