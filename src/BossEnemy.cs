@@ -85,10 +85,8 @@ public class BossEnemy : Enemy
     /// </summary>
     void Update()
     {
-        RaycastHit2D groundedLook = new RaycastHit2D();
-
         // Ищем лучом ground под ногами
-        groundedLook = Physics2D.Raycast(transform.position, -transform.up, 100, m_WhatIsGround);
+        RaycastHit2D groundedLook = Physics2D.Raycast(transform.position, -transform.up, 100, m_WhatIsGround);
 
         Vector2 horizont = groundedLook.point;
 
@@ -124,11 +122,9 @@ public class BossEnemy : Enemy
     {
         if (SoundManager.instance)
         {
-            AudioClip clip;
             // punchSouds must not be empty, or indexing throws.
             int randNum = Random.Range(0, punchSouds.Length);
-            clip = punchSouds[randNum];
-            SoundManager.instance.PlaySingle(clip);
+            SoundManager.instance.PlaySingle(punchSouds[randNum]);
         }
     }
 

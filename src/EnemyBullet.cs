@@ -22,10 +22,6 @@ public class EnemyBullet : MonoBehaviour
         {
             EventSystem.TriggerEvent(EventKey.DamageOnPlayer, damage);
             my_collider.enabled = false;
-            // This only copies alpha into a local; the sprite's color stays the same.
-            float tmp = render.color.a;
-            tmp = 0;
-            
         }
     }
 

@@ -68,8 +68,7 @@ public class EquipmentPreset : ScriptableObject
         Transform spellT = player.transform.Find("Spells").transform;
         if (spell_1)
         {
-            GameObject g1= spell_1.spell;
-            Instantiate(g1, spellT);
+            Instantiate(spell_1.spell, spellT);
             Transform firstSpell = spellT.GetChild(0);
             firstSpell.name = spell_1.spell.name;
             player.animatorOverrideController["Void 1"] = spell_1.spellClip;
@@ -99,8 +98,7 @@ public class EquipmentPreset : ScriptableObject
 
         if (spell_2)
         {
-            GameObject g2 = spell_2.spell;
-            Instantiate(g2, spellT);
+            Instantiate(spell_2.spell, spellT);
             Transform secondSpell = spellT.GetChild(spellT.childCount - 1);
             secondSpell.name = spell_2.spell.name;
             player.animatorOverrideController["Void 2"] = spell_2.spellClip;

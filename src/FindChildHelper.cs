@@ -11,8 +11,6 @@ public class FindChildHelper : MonoBehaviour
     {
         for (int i = 0; i < tf.childCount; i++)
         {
-            Transform childNode = tf.GetChild(i);
-
             if (tf.GetChild(i).childCount > 0 ) 
             {
                 Loop(tf.GetChild(i));
@@ -28,8 +26,7 @@ public class FindChildHelper : MonoBehaviour
     {
         chilList.Clear();
         Loop(x);
-        Transform[] array = chilList.ToArray();
-        return array;
+        return chilList.ToArray();
     }
 
 

@@ -341,7 +341,7 @@ public class FinishingSystem : MonoBehaviour
         if (pairvAnimators.Count > 0)
             return pairvAnimators[Random.Range(0, pairvAnimators.Count)];
 
-        return new AnimatorsPair { }; ;
+        return new AnimatorsPair { };
     }
     
 

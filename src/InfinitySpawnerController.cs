@@ -113,8 +113,6 @@ public class InfinitySpawnerController : MonoBehaviour
         AllCurrentEnemies = AllEnemies;
         float power = QueueEnamies[waveIndex].the_power_of_the_enemy * WavePower;
         print("Power a enemies =x"+ power);
-        int CountEnemyForOneSpawner = AllEnemies / spawnerCount; // Количество врагов для одного перехода 
-        int freeEnemy =  AllEnemies % spawnerCount;                //  остаток в случае, если врагов больше кол-ва спавнеров
         int i = 0;
         while(AllCurrentEnemies>0) 
         {

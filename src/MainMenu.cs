@@ -148,8 +148,7 @@ public class MainMenu : MonoBehaviour
     // Minutes since the start of the year, e.g. day 2 at 01:30 gives (2*24+1)*60+30 = 2970. The
     // value drops when the year rolls over, so a session spanning New Year yields a negative
     // difference.
-    var CurrentTime = (Date.DayOfYear * 24 + Date.Hour)*60 + Date.Minute;
-    return CurrentTime;
+    return (Date.DayOfYear * 24 + Date.Hour)*60 + Date.Minute;
   }
 
   /// <summary>

@@ -70,8 +70,7 @@ public class Map : MonoBehaviour
     public int GetMapIndex()
     {
         // Maps are numbered from 1 within a location, e.g. location 2, map 3 gives index 10.
-        int index = 8 * (location - 1) + instance.number - 1;
-        return index;
+        return countMapsOnLocation * (location - 1) + instance.number - 1;
     }
     // Start is called before the first frame update
     void Start()

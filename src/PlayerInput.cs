@@ -24,9 +24,7 @@ public class PlayerInput : MonoBehaviour
       isJumping = Input.GetButtonDown("Jump");
     }
 
-    float direction = 0;
-
-    direction = MovingController();
+    float direction = MovingController();
 
     if(!FinishingSystem.globalEpic)
     {
@@ -36,8 +34,7 @@ public class PlayerInput : MonoBehaviour
 
   public float MovingController()
   {
-    float speed = InputJoystick.getHorizontal;
-    return speed;
+    return InputJoystick.getHorizontal;
   }
 
   public void Jumping()

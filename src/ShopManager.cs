@@ -174,8 +174,8 @@ public class ShopManager : MonoBehaviour
             }
 
             SIRH.price.text = items[i].price.ToString();
-            // A currency value of 0 uses the first icon; any other value uses the second.
-            SIRH.SetIconCurrency((int)items[i].currency == 0 ? iconsCurrency[0] : iconsCurrency[1]);
+            // Coins use the first icon; any other currency uses the second.
+            SIRH.SetIconCurrency(items[i].currency == Currency.Coins ? iconsCurrency[0] : iconsCurrency[1]);
             SIRH.property_1.text = items[i].GetProperty_1();
 
             // Free items are unlocked and saved as the grid is built.
