@@ -19,7 +19,7 @@ public class Boss1Minion : Enemy
             }
 
             PoolObjects.Spawn(Poolable.SplashHitWave, spawnYourAssHere);
-            PoolObjects.Spawn(GetRandomSplah(), spawnYourAssHere, 5);
+            PoolObjects.Spawn(GetRandomSplash(), spawnYourAssHere, 5);
 
             Blood.Spawn(transform, spawnYourAssHere);
             Damage(col.collider.GetComponent<Weapon>().damage);

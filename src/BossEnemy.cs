@@ -40,7 +40,7 @@ public class BossEnemy : Enemy
     Transform target;
     bool sleep;
 
-    bool Sdoh;
+    bool dead;
 
     bool weaponCollision;
     [SerializeField] private BossWeapon bW;
@@ -226,7 +226,7 @@ public class BossEnemy : Enemy
     public override IEnumerator PlayerDetector()
     {
         delayDetect = Delay;
-        while (!Sdoh)
+        while (!dead)
         {
             yield return new WaitForSecondsRealtime(delayDetect);
             if (!isStunned)
@@ -325,7 +325,7 @@ public class BossEnemy : Enemy
                 }
 
                 PoolObjects.Spawn(Poolable.SplashHitWave, spawnYourAssHere);
-                PoolObjects.Spawn(GetRandomSplah(), spawnYourAssHere, 5);
+                PoolObjects.Spawn(GetRandomSplash(), spawnYourAssHere, 5);
 
                 Blood.Spawn(transform, spawnYourAssHere);
                 // Damage is capped at HP-1 so a weapon hit can never kill; death comes only
@@ -372,7 +372,7 @@ public class BossEnemy : Enemy
     public override void Destroy(Vector3 direction = new Vector3())
     {
         // Ends the PlayerDetector loop, and StopAllCoroutines below also ends a running stun.
-        Sdoh = true;
+        dead = true;
         if (SoundManager.instance)
         {
             SoundManager.instance.RandomEffect(SoundHelper.Instance.EnemyScream);

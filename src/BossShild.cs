@@ -64,8 +64,8 @@ public class BossShild : MonoBehaviour
         }
         if (x.Count > 0)
         {
-            Vector3 berrerr = new Vector3(x[0], y[0], 0);
-            Instantiate<ParticleSystem>(sparks, berrerr, Quaternion.identity, transform);
+            Vector3 sparksPosition = new Vector3(x[0], y[0], 0);
+            Instantiate<ParticleSystem>(sparks, sparksPosition, Quaternion.identity, transform);
         }
         
 

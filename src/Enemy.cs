@@ -399,7 +399,7 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
                 }
 
                 PoolObjects.Spawn(Poolable.SplashHitWave, v, 1f);
-                PoolObjects.Spawn(GetRandomSplah(), v, 5f);
+                PoolObjects.Spawn(GetRandomSplash(), v, 5f);
 
                 Blood.Spawn(transform, v);
                 Damage(col.collider.GetComponent<Weapon>().damage);
@@ -492,7 +492,7 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
             angleZ *= Mathf.Sign(transform.position.x - col.transform.position.x);
 
             Blood.Spawn(t, v, angleZ, BloodType.Burst);
-            PoolObjects.Spawn(GetRandomSplah(), t, v, 5f);
+            PoolObjects.Spawn(GetRandomSplash(), t, v, 5f);
         }
     }
 
@@ -731,7 +731,7 @@ public abstract class Enemy : MonoBehaviour, IDestroyable
         Destroy(dir);
     }
 
-    public static Poolable GetRandomSplah()
+    public static Poolable GetRandomSplash()
     {
         List<Poolable> list = new List<Poolable>()
         {

@@ -27,16 +27,16 @@ public class EnemyHB : MonoBehaviour
     public void SetValue() {
 
         float hp = stats.healtPoint;
-        float hpPesent;
+        float hpFraction;
         if (boss)
         {
             // This is the fraction of starting HP; for example, 50 of 200 gives 0.25.
-            hpPesent  = hp / boss.StartHp;
+            hpFraction  = hp / boss.StartHp;
         }
         else {
-            hpPesent = hp/boss2.maxHP;
+            hpFraction = hp/boss2.maxHP;
         }
-        float size = sizeX * hpPesent;
+        float size = sizeX * hpFraction;
         // Width 200 at 25%: size 50, sizeDelta −150, position −75. With a centred pivot, the left
         // edge stays put.
         bar.rectTransform.sizeDelta = new Vector2(size - sizeX, 0);

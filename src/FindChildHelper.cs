@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class FindChildHelper : MonoBehaviour
 {
-    List<Transform> chilList = new List<Transform>();
+    List<Transform> childList = new List<Transform>();
     /// <summary>
     /// Depth-first: a child's descendants are added before the child itself.
     /// </summary>
@@ -15,18 +15,18 @@ public class FindChildHelper : MonoBehaviour
             {
                 Loop(tf.GetChild(i));
             }
-            chilList.Add(tf.GetChild(i));
+            childList.Add(tf.GetChild(i));
         }
     }
 
     /// <summary>
-    /// Returns every descendant of x, not only the direct children; x itself is not included.
+    /// Returns every descendant of parent, not only the direct children; parent itself is not included.
     /// </summary>
-    public Transform[] FindChild(Transform x)
+    public Transform[] FindChild(Transform parent)
     {
-        chilList.Clear();
-        Loop(x);
-        return chilList.ToArray();
+        childList.Clear();
+        Loop(parent);
+        return childList.ToArray();
     }
 
 

@@ -150,15 +150,15 @@ public class FinishingSystem : MonoBehaviour
         player.transform.position = enemy.transform.position + new Vector3(sign * data.distanceToEnemy, 0, 0);
 
 
-        var zero1 = new Vector3(0, 0, 0);
-        var zero2  = new Vector3(0, 180, 0);
+        var faceRight = new Vector3(0, 0, 0);
+        var faceLeft  = new Vector3(0, 180, 0);
         // Facing is read from the y rotation, 0 or 180; a mismatch flips both characters together.
-        if (sign < 0 && player.transform.eulerAngles != zero1)
+        if (sign < 0 && player.transform.eulerAngles != faceRight)
         {
             player.Flip();
             enemy.Flip();
         }
-        else if (sign > 0 && player.transform.eulerAngles != zero2)
+        else if (sign > 0 && player.transform.eulerAngles != faceLeft)
         {
             player.Flip();
             enemy.Flip();
@@ -320,26 +320,26 @@ public class FinishingSystem : MonoBehaviour
 
     public static AnimatorsPair GetAnimators(Enemy enemy)
     {
-        List<AnimatorsPair> pairvAnimators = new List<AnimatorsPair>();
+        List<AnimatorsPair> matchingPairs = new List<AnimatorsPair>();
         foreach (var item in instance.finishingAnimators)
         {
             // "GENERIC" entries apply to every player; other entries apply when their name occurs
             // inside player.animatorName.
             if (item.name == "GENERIC" || player.animatorName.IndexOf(item.name) >= 0)
             {
-                foreach (var temp in item.pairsAnimators)
+                foreach (var pair in item.pairsAnimators)
                 {
                     var type = enemy.GetEnemyType();
                     MonoBehaviour.print(type);
-                    foreach (var wr in temp.enemyTypes)
+                    foreach (var wr in pair.enemyTypes)
                         if (wr == type)
-                            pairvAnimators.Add(temp);
+                            matchingPairs.Add(pair);
                 }
             }
         }
 
-        if (pairvAnimators.Count > 0)
-            return pairvAnimators[Random.Range(0, pairvAnimators.Count)];
+        if (matchingPairs.Count > 0)
+            return matchingPairs[Random.Range(0, matchingPairs.Count)];
 
         return new AnimatorsPair { };
     }

@@ -18,10 +18,10 @@ public class Gun : MonoBehaviour
             UnityEngine.Object.Instantiate(bullet, this.transform.position, this.transform.rotation, this.gameObject.transform);
             // Find only sees active objects. Renaming and deactivating each clone keeps the next
             // search from returning it again.
-            GameObject www = GameObject.Find(bullet.name + "(Clone)");
-            www.name = www.name + " " + i;
-            bullet_massive.Add(www);
-            www.SetActive(false);
+            GameObject clone = GameObject.Find(bullet.name + "(Clone)");
+            clone.name = clone.name + " " + i;
+            bullet_massive.Add(clone);
+            clone.SetActive(false);
         }
     }
 

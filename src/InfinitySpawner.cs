@@ -26,13 +26,13 @@ public class InfinitySpawner : MonoBehaviour
             print("no Batleground in Scene");
         }
     }
-    public void Spawn(Wrag enanies,float power)// созд врага в спавнеровском месте
+    public void Spawn(Wrag enemyType,float power)// созд врага в спавнеровском месте
     {
         // The power is stored globally before the enemy is instantiated.
         Battleground.globalPower = power;
         // The prefab path is built from the enum name, so each Wrag value needs a matching prefab
         // under Resources/Enemies.
-        enemy = Resources.Load<GameObject>("Enemies/" + enanies);
+        enemy = Resources.Load<GameObject>("Enemies/" + enemyType);
         Instantiate(enemy,transform.position,transform.rotation,forge_instanse);
         Battleground.Child++;
         // This decrement is what ends the spawn loop in NextWave.

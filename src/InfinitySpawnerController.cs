@@ -62,7 +62,7 @@ public class InfinitySpawnerController : MonoBehaviour
         Spawners = GetComponentsInChildren<InfinitySpawner>();
         StartNextWave();
     }
-    private IEnumerator WaweMonitoring()
+    private IEnumerator WaveMonitoring()
     {
         // Polled every 0.5 s; the wave counts as over only when Battleground.Child drops to 0.
         while (Battleground.Child > 0)
@@ -133,7 +133,7 @@ public class InfinitySpawnerController : MonoBehaviour
             }
         }
 
-        StartCoroutine(WaweMonitoring());
+        StartCoroutine(WaveMonitoring());
        
     }
 

@@ -35,7 +35,7 @@ public class ManagerPanelMaps : MonoBehaviour
 
     // Keeps the scrollbar pinned at the first page every frame until a page button is pressed and
     // replaces this with a no-op.
-    ebanayiZatichka = () =>
+    holdFirstPage = () =>
     {
       scrollbar.value = 0;
     };
@@ -93,15 +93,15 @@ public class ManagerPanelMaps : MonoBehaviour
     stepLeafMaps = 1f / (countPageMaps - 1);
   }
 
-  Action ebanayiZatichka;
+  Action holdFirstPage;
   void Update()
   {
-    ebanayiZatichka();
+    holdFirstPage();
   }
 
   public void OnButtonNext(float value)
   {
-    ebanayiZatichka = () => { };
+    holdFirstPage = () => { };
 
     if(smoothScrollCorout != null)
     {
@@ -113,7 +113,7 @@ public class ManagerPanelMaps : MonoBehaviour
 
   public void OnButtonPrevois(float value)
   {
-    ebanayiZatichka = () => { };
+    holdFirstPage = () => { };
 
     if(smoothScrollCorout != null)
     {

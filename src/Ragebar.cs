@@ -12,11 +12,11 @@ public class Ragebar : MonoBehaviour
   private GameObject glow;
 
   float sizeX;
-  FinishingSystem finishingfSys;
+  FinishingSystem finishingSys;
 
-  float ragePoint
+  float maxRagePoint
   {
-    get { return finishingfSys.countSoulToRage; }
+    get { return finishingSys.countSoulToRage; }
   }
 
   void Start()
@@ -25,7 +25,7 @@ public class Ragebar : MonoBehaviour
     // The usable width is 92% of the bar, for example 200 becomes 184.
     sizeX -= sizeX*0.08f;
 
-    finishingfSys = FindObjectOfType<FinishingSystem>();
+    finishingSys = FindObjectOfType<FinishingSystem>();
 
     SetValue();
   }
@@ -34,7 +34,7 @@ public class Ragebar : MonoBehaviour
   {
     var cur = FinishingSystem.ragePoint;
 
-    float need = cur / ragePoint;
+    float need = cur / maxRagePoint;
     if(Mathf.Approximately(need, 1)) {
       glow.SetActive(true);
     }

@@ -40,7 +40,7 @@ public class SaveController : MonoBehaviour {
         }
         //Итд это массивы bool - Пройдено ли, и открыто ли 
         string data = PlayerPrefs.GetString("maps");
-        string dataAccess = PlayerPrefs.GetString("completed");
+        string dataCompleted = PlayerPrefs.GetString("completed");
 
         if (data.Length == 0) {
             return;
@@ -49,7 +49,7 @@ public class SaveController : MonoBehaviour {
 
         // Entries look like "True;False;…". bool.Parse ignores case.
         string[] codeMaps = data.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
-        string[] codeAccessMaps = dataAccess.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] codeCompletedMaps = dataCompleted.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         // Arrays are sized from the saved data only when Awake has not created them.
         if (accessToMaps == null) accessToMaps = new bool[codeMaps.Length];
@@ -58,7 +58,7 @@ public class SaveController : MonoBehaviour {
         // "completed" must hold at least as many entries as "maps".
         for (int i = 0; i < codeMaps.Length; i++) {
             accessToMaps[i] = bool.Parse(codeMaps[i]);
-            completedMaps[i] = bool.Parse(codeAccessMaps[i]);
+            completedMaps[i] = bool.Parse(codeCompletedMaps[i]);
         }
 
         // Completing map index 7 opens 8, and completing 15 opens 16. This needs at least 17 maps.
@@ -69,16 +69,16 @@ public class SaveController : MonoBehaviour {
     }
 
     public static void SaveData() { //Функция для сохранения 
-        string s = string.Empty;
-        string s1 = string.Empty;
+        string data = string.Empty;
+        string dataCompleted = string.Empty;
         print(accessToMaps.Length + " Ёбфнирот----");
         // Two maps, the first open and not completed, give "True;False;" and "False;False;".
         for (int i = 0; i < accessToMaps.Length; i++) {//Всё сохраняется очень тупо, составляя строку из true и false  ("true;false;false;false;...")
-            s += string.Format("{0};", accessToMaps[i]);
-            s1 += string.Format("{0};", completedMaps[i]);
+            data += string.Format("{0};", accessToMaps[i]);
+            dataCompleted += string.Format("{0};", completedMaps[i]);
         }
-        PlayerPrefs.SetString("completed", s1);
-        PlayerPrefs.SetString("maps", s);
+        PlayerPrefs.SetString("completed", dataCompleted);
+        PlayerPrefs.SetString("maps", data);
         PlayerPrefs.SetInt("exp", UpgradeSystem.exp);
         PlayerPrefs.Save();
 
@@ -172,8 +172,8 @@ public class SaveController : MonoBehaviour {
     public static void SaveEquipment(EquipmentPreset ep) {
         // Saved under the preset's own name as "weapon;spell1;spell2;", with "null" for an empty
         // spell slot. The weapon must be set.
-        string temp = string.Format("{0};{1};{2};", ep.weapon.name, ep.spell_1 ? ep.spell_1.name : "null", ep.spell_2 ? ep.spell_2.name : "null");
-        PlayerPrefs.SetString(ep.name, temp);
+        string data = string.Format("{0};{1};{2};", ep.weapon.name, ep.spell_1 ? ep.spell_1.name : "null", ep.spell_2 ? ep.spell_2.name : "null");
+        PlayerPrefs.SetString(ep.name, data);
         PlayerPrefs.Save();
 
         print("ебать я сохранил");

@@ -16,8 +16,8 @@ public class ShovelSpell : WeaponSpell
     /// </summary>
     public void GetSprite()
     {
-        var Weapon = GameObject.Find("Player");
-        gameObject.GetComponent<SpriteRenderer>().sprite = Weapon.GetComponentInChildren<ColdWeapon>().GetWeaponSprite();
+        var player = GameObject.Find("Player");
+        gameObject.GetComponent<SpriteRenderer>().sprite = player.GetComponentInChildren<ColdWeapon>().GetWeaponSprite();
     }
     void OnEnable()
     {

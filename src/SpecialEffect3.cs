@@ -41,14 +41,14 @@ public class SpecialEffect3 : MonoBehaviour
 		}
 	}
 	
-	public void Explosion(Vector3 pos, ParticleSystem paricle)
+	public void Explosion(Vector3 pos, ParticleSystem particle)
 	{
-		Myinstantiate(paricle, pos);
+		Myinstantiate(particle, pos);
 	}
 	
-	public void Explosion(Transform parent, ParticleSystem paricle)
+	public void Explosion(Transform parent, ParticleSystem particle)
 	{
-		Myinstantiate(paricle, parent);
+		Myinstantiate(particle, parent);
 	}
 	
 	private ParticleSystem Myinstantiate(ParticleSystem prefab, Vector3 pos)

@@ -49,17 +49,17 @@ public class UI : MonoBehaviour
   /// "Spell2" and "Spell3" are handled by Btn_Spell1 and Btn_Spell2 respectively; other names are
   /// ignored.
   /// </summary>
-  public static void Coldown(string StateNamne)
+  public static void Coldown(string stateName)
   {
-    if (StateNamne == "Weapon_Spell")
+    if (stateName == "Weapon_Spell")
     {
       Btn_Weapon_Spell.ColDown();
     }
-    if (StateNamne == "Spell2")
+    if (stateName == "Spell2")
     {
       Btn_Spell1.ColDown();
     }
-    if (StateNamne == "Spell3")
+    if (stateName == "Spell3")
     {
       Btn_Spell2.ColDown();
     }
